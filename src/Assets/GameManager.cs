@@ -376,7 +376,7 @@ public class GameManager : MonoBehaviour
 
             for (int j = allPlayers.Count - 1; j >= 0; j--)
             {
-                if ((allPlayers[j].Position - pos).sqrMagnitude < 36)
+                if (((Vector2)allPlayers[j].head.Position - pos).sqrMagnitude < 36)
                 {
                     ok = false;
                     break;

@@ -17,7 +17,7 @@ public class ColInfo
 		this.index = index;
 	}
 
-	public ColInfo (float size, GameObject go, bool isDeadbody)
+	public ColInfo (float size, GameObject go, bool isDeadbody = false)
 	{
 		this.isStatic = true;
 		this.size = size;

@@ -52,7 +52,7 @@ public class MyAdsManager : MonoBehaviour
     void Update()
     {
 
-        if (Input.GetKeyDown(KeyCode.Escape) && GameManager.instance.gameState == GameState.PreGame)
+        if (Input.GetKeyDown(KeyCode.Escape) && GameManager.instance.gameState == GameState.MainMenu)
         {
             if (isAds_GG2 && isCanPlayVideo)
             {

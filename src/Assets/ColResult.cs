@@ -1,0 +1,5 @@
+public class ColResult
+{
+    public int distance;
+    public int playerID;
+}

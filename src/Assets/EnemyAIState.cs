@@ -1,0 +1,7 @@
+public enum EnemyAIState
+{
+    ArkadanTakipEdiyor,
+    ArkadanTakipEdiliyor,
+    KafaKafayaGeliyor,
+    DikAciIleGeliyor
+}

@@ -1,0 +1,6 @@
+public enum SocialMedias
+{
+    youtube,
+    facebook,
+    twitter
+}
