@@ -378,7 +378,7 @@ public class GUiManager : MonoBehaviour
             ghostBuyBtn.SetActive(true);
             lookAudio_GhostBut.SetActive(true);
             lookAudioTimes_Ghost.gameObject.SetActive(true);
-            DealOpenBoostersBuyPop(this.getTime_Ghost, getTimes_GhostSave, lookAudio_BoosterDec, lookAudioTimes_Ghost);
+            DealOpenBoostersBuyPop(ref this.getTime_Ghost, getTimes_GhostSave, lookAudio_BoosterDec, lookAudioTimes_Ghost);
             if (this.getTime_Ghost>=3)
             {
                 lookAudio_GhostBut.GetComponent<Button>().enabled = false;
@@ -396,7 +396,7 @@ public class GUiManager : MonoBehaviour
             growBuyBtn.SetActive(true);
             lookAudio_GrowBut.SetActive(true);
             lookAudioTimes_Grow.gameObject.SetActive(true);
-            DealOpenBoostersBuyPop(this.getTime_Grow, getTimes_GrowSave, lookAudio_GrowDec, lookAudioTimes_Grow);
+            DealOpenBoostersBuyPop(ref this.getTime_Grow, getTimes_GrowSave, lookAudio_GrowDec, lookAudioTimes_Grow);
             if (this.getTime_Grow >= 3)
             {
                 lookAudio_GrowBut.GetComponent<Button>().enabled = false;
@@ -405,7 +405,7 @@ public class GUiManager : MonoBehaviour
 
     }
     //控制购买botser弹窗
-    public void DealOpenBoostersBuyPop(int getTime,string getTimeSave,Text lookAudioDec , Text lookAudioLookTimes)
+    public void DealOpenBoostersBuyPop(ref int getTime,string getTimeSave,Text lookAudioDec , Text lookAudioLookTimes)
     {
         getTime = PlayerPrefs.GetInt(getTimeSave, 0);
         if (getTime == 0)

@@ -310,7 +310,7 @@ public class MyAdsManager : MonoBehaviour
         GUiManager.instance.getTime_Ghost++;
         PlayerPrefs.SetInt(GUiManager.instance.getTimes_GhostSave, GUiManager.instance.getTime_Ghost);
         GUiManager.instance.GetGhostDeal();
-        GUiManager.instance.DealOpenBoostersBuyPop(GUiManager.instance.getTime_Ghost, GUiManager.instance.getTimes_GhostSave, GUiManager.instance.lookAudio_BoosterDec, GUiManager.instance.lookAudioTimes_Ghost);
+        GUiManager.instance.DealOpenBoostersBuyPop(ref GUiManager.instance.getTime_Ghost, GUiManager.instance.getTimes_GhostSave, GUiManager.instance.lookAudio_BoosterDec, GUiManager.instance.lookAudioTimes_Ghost);
 
         if (GUiManager.instance.getTime_Ghost >= 3)
         {
@@ -333,7 +333,7 @@ public class MyAdsManager : MonoBehaviour
         GUiManager.instance.getTime_Grow++;
         PlayerPrefs.SetInt(GUiManager.instance.getTimes_GrowSave, GUiManager.instance.getTime_Grow);
         GUiManager.instance.GetGrowDeal();
-        GUiManager.instance.DealOpenBoostersBuyPop(GUiManager.instance.getTime_Grow, GUiManager.instance.getTimes_GrowSave, GUiManager.instance.lookAudio_GrowDec, GUiManager.instance.lookAudioTimes_Grow);
+        GUiManager.instance.DealOpenBoostersBuyPop(ref GUiManager.instance.getTime_Grow, GUiManager.instance.getTimes_GrowSave, GUiManager.instance.lookAudio_GrowDec, GUiManager.instance.lookAudioTimes_Grow);
         if (GUiManager.instance.getTime_Grow >= 3)
         {
             GUiManager.instance.lookAudio_GrowBut.GetComponent<Button>().enabled = false;
