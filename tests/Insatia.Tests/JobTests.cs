@@ -77,6 +77,8 @@ public class JobTests : GameTest
         Assert.True(Me.score >= 83);
         Assert.Equal(Me.score.ToString(), scene.gui.scoreInGameTxt.text);
         Assert.Equal(Me.maxScore.ToString(), scene.gui.maxScoreInGameTxt.text);
+        scene.xp.CalculateXPtoAdd();
+        Assert.Equal("1", scene.gui.eatenMass.text);
     }
 
     [Fact]
@@ -404,8 +406,10 @@ public class JobTests : GameTest
     [Fact]
     public void EscapeOnTheMainMenuAsksToExitAndYesQuits()
     {
+        Seconds(5.1f);
         PlayerLoop.PressKey(KeyCode.Escape);
         scene.Frames(1);
+        Assert.Equal(1, Count("currentActivity.ShowAdsGG()"));
         Assert.Equal(1, Count("currentActivity.ExitGame()"));
 
         Tap("exit-yes");
