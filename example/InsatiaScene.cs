@@ -321,17 +321,7 @@ public class InsatiaScene
             }
         }
         string buttonName = action == "select" ? "useBtn" : action == "cancel" ? "cancelBtn" : action == "buy" ? "buyBtn" : action;
-        GameObject button = null;
-        if (item != null)
-        {
-            foreach (Transform child in Children(item.transform))
-            {
-                if (child.gameObject.name == buttonName)
-                {
-                    button = child.gameObject;
-                }
-            }
-        }
+        GameObject button = item == null ? null : Find(item.transform, buttonName);
         if (!Reachable(button))
         {
             Console.WriteLine("skin button " + type + " " + id + " " + action + " is not there");

@@ -50,6 +50,16 @@ public abstract class GameTest : IDisposable
         }
     }
 
+    protected static int DeadBodies()
+    {
+        int count = 0;
+        foreach (System.Collections.Generic.List<ColInfo> cell in CollisionSystem.instance.map)
+        {
+            count += cell.FindAll(c => c.isDeadbody).Count;
+        }
+        return count;
+    }
+
     protected int Count(string logged)
     {
         string text = log.ToString();

@@ -125,11 +125,6 @@ public class JobTests : GameTest
         Assert.Equal("1", scene.gui.eatenEnemy.text);
     }
 
-    static int DeadBodies()
-    {
-        return CollisionSystem.instance.map.Sum(cell => cell.Count(c => c.isDeadbody));
-    }
-
     [Fact]
     public void TwentyComputerSnakesMoveAndRespawn()
     {

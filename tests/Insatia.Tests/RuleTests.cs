@@ -26,16 +26,6 @@ public class RuleTests : GameTest
         Assert.Equal(food + 9, DeadBodies());
     }
 
-    static int DeadBodies()
-    {
-        int count = 0;
-        foreach (List<ColInfo> cell in CollisionSystem.instance.map)
-        {
-            count += cell.FindAll(c => c.isDeadbody).Count;
-        }
-        return count;
-    }
-
     [Fact]
     public void EarningIsDoubledByGhostAndGrowsTheBody()
     {
