@@ -290,6 +290,7 @@ public class CollisionSystem : MonoBehaviour
         for (int l = 0; l < listInfo.Count; l++)
         {
             pID = listInfo[l].playerID;
+            if (pID != id && pID != -1) break;
         }
 
         if (pID == id)

@@ -195,6 +195,7 @@ public class GameManager : MonoBehaviour
                 else
                 {
                     ReStartEnemy(player);
+                    i--;
                 }
 
             }
@@ -267,6 +268,7 @@ public class GameManager : MonoBehaviour
     public void Resurgence(bool isRewarded)
     {
         myPlayer.nameTxt.text = string.Empty;
+        Destroy(myPlayer.nameTxt.gameObject);
         XpManager.instance.ResetValuesForStart();
 
         myCamera.orthographicSize = 9;
@@ -336,6 +338,7 @@ public class GameManager : MonoBehaviour
         gameState = GameState.GameOver;
 
         myPlayer.nameTxt.text = string.Empty;
+        Destroy(myPlayer.nameTxt.gameObject);
 
         
         guiManager.yourScore.text = myPlayer.maxScore.ToString();

@@ -1,9 +1,12 @@
 // Stand-in for the Android activity of the ad and payment SDK (a device-side service):
-// every call is logged and answered with the type's default; nothing is called back.
+// every call is logged; showReward answers whether the reward video was watched to its end
+// (rewardWatched: yes, unless a test closes it), any other call the type's default; nothing is called back.
 namespace UnityEngine
 {
     public class AndroidJavaObject
     {
+        public static bool rewardWatched = true;
+
         readonly string className;
 
         public AndroidJavaObject(string className)
@@ -24,6 +27,10 @@ namespace UnityEngine
         public T Call<T>(string methodName, params object[] args)
         {
             Call(methodName, args);
+            if (methodName == "showReward")
+            {
+                return (T)(object)(rewardWatched ? "true" : "false");
+            }
             return default(T);
         }
     }

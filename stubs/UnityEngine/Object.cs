@@ -42,6 +42,12 @@ namespace UnityEngine
             return clone;
         }
 
+        public static void Destroy(GameObject go)
+        {
+            go.active = false;
+            go.transform.SetParent(null);
+        }
+
         static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
             GameObject copy = new GameObject(source.name);

@@ -22,6 +22,7 @@ public abstract class GameTest : IDisposable
         Console.SetOut(log);
         Environment.SetEnvironmentVariable("INSATIA_PLAYERPREFS", prefsFile);
         HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:1");
+        AndroidJavaObject.rewardWatched = true;
         Restart();
     }
 

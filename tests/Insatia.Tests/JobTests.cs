@@ -335,6 +335,10 @@ public class JobTests : GameTest
     {
         Tap("coins");
         Assert.True(scene.gui.earndCoinPopUp.activeSelf);
+        AndroidJavaObject.rewardWatched = false;
+        Tap("coins-video");
+        Assert.Equal(50, Items.coinCountPlayerHas);
+        AndroidJavaObject.rewardWatched = true;
         Tap("coins-video");
 
         Assert.Equal(75, Items.coinCountPlayerHas);
@@ -376,6 +380,7 @@ public class JobTests : GameTest
         Assert.Equal("Snake", PlayerPrefs.GetString("playerName"));
         Restart();
         Assert.Equal("Snake", scene.gameManager.names.nameText.text);
+        Assert.Equal("Snake", new GameObject().AddComponent<nameScript>().getPlayerName());
     }
 
     [Fact]

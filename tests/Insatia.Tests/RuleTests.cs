@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -27,7 +28,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void EarningIsDoubledByGhostAndGrowsTheBody()
+    public void EarningIsDoubledByDoubleGrowNotByGhostAndGrowsTheBody()
     {
         Tap("play");
         Player ai = GameManager.instance.allPlayers[0];
@@ -36,12 +37,16 @@ public class RuleTests : GameTest
         Me.Earn(10);
         Assert.Equal(90f, Me.length);
         Assert.Equal(9, Me.bodyParts.Count);
-        Me.UseGhostBooster();
+        Me.UseDoubleGrowBooster();
         Me.Earn(10);
         Assert.Equal(110f, Me.length);
         Assert.Equal(10, Me.bodyParts.Count);
         Assert.Equal(1 + 110 / 800f, Me.bodySize, 4);
         Assert.Equal("110", scene.gui.scoreInGameTxt.text);
+        Me.isUsingDoubleGrowBooster = false;
+        Me.UseGhostBooster();
+        Me.Earn(10);
+        Assert.Equal(118.625f, Me.length);
 
         ai.Earn(10);
         Assert.Equal(aiLength + 15, ai.length);
@@ -62,6 +67,8 @@ public class RuleTests : GameTest
         Assert.Equal(-1, collision.RayCastForPlayers(new Vector2(50, 50), Vector3.right, 4, a).playerID);
         Assert.Equal(a.playerID, collision.RayCastForPlayers(new Vector2(50, 50), Vector3.right, 4, b).playerID);
         Assert.Equal(0, collision.RayCastForPlayers(new Vector2(99.4f, 50), Vector3.right, 4, b).playerID);
+        collision.AddBodyPart(b.playerID, 1, 3, new Vector2(52, 50));
+        Assert.Equal(a.playerID, collision.RayCastForPlayers(new Vector2(50, 50), Vector3.right, 4, b).playerID);
 
         Tap("play");
         GameObject egg = UnityEngine.Object.Instantiate(collision.egg2, Me.head.Position + Me.direction.normalized / 5f, Quaternion.identity);
@@ -93,20 +100,22 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void TheDailyVideoCountResetsOnANewDayOnly()
+    public void EachDailyVideoCountResetsOnANewDay()
     {
         GUiManager gui = scene.gui;
-        PlayerPrefs.SetInt(gui.getTimes_GhostSave, 3);
-        PlayerPrefs.SetString("SignDataSave", DateTime.Now.ToString());
-        gui.DealOpenBoostersBuyPop(ref gui.getTime_Ghost, gui.getTimes_GhostSave, gui.lookAudio_BoosterDec, gui.lookAudioTimes_Ghost);
-        Assert.Equal(3, gui.getTime_Ghost);
-        Assert.StartsWith("明天再来", gui.lookAudio_BoosterDec.text);
+        for (int i = 0; i < 3; i++)
+        {
+            Items.doubleGrowBoosterYouHave = 0;
+            Tap("grow-video");
+        }
+        Assert.Equal(3, gui.getTime_Grow);
+        Assert.StartsWith("明天再来", gui.lookAudio_GrowDec.text);
 
-        PlayerPrefs.SetString("SignDataSave", DateTime.Now.AddDays(-1).ToString());
-        gui.DealOpenBoostersBuyPop(ref gui.getTime_Ghost, gui.getTimes_GhostSave, gui.lookAudio_BoosterDec, gui.lookAudioTimes_Ghost);
-        Assert.Equal(0, gui.getTime_Ghost);
-        Assert.Equal(0, PlayerPrefs.GetInt(gui.getTimes_GhostSave));
-        Assert.Equal("剩余（0/3)", gui.lookAudioTimes_Ghost.text);
+        typeof(GUiManager).GetField("today", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(gui, DateTime.Now.AddDays(1));
+        gui.SetBoostersBtn();
+        Assert.Equal(0, gui.getTime_Grow);
+        Assert.Equal(0, PlayerPrefs.GetInt(gui.getTimes_GrowSave));
+        Assert.Equal("剩余（3/3)", gui.lookAudioTimes_Grow.text);
     }
 
     [Fact]

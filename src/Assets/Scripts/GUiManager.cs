@@ -411,18 +411,18 @@ public class GUiManager : MonoBehaviour
         if (getTime == 0)
         {
 
-            PlayerPrefs.SetString(signDataSave, today.ToString());
+            PlayerPrefs.SetString(signDataSave + getTimeSave, today.ToString());
             PlayerPrefs.SetInt(getTimeSave, getTime);
         }
         else
         {
-            signData = DateTime.Parse(PlayerPrefs.GetString(signDataSave, DateTime.MinValue.ToString()));
+            signData = DateTime.Parse(PlayerPrefs.GetString(signDataSave + getTimeSave, DateTime.MinValue.ToString()));
 
             if (!IsSameDay(signData, today))
             {
                 getTime = 0;
 
-                PlayerPrefs.SetString(signDataSave, today.ToString());
+                PlayerPrefs.SetString(signDataSave + getTimeSave, today.ToString());
                 PlayerPrefs.SetInt(getTimeSave, getTime);
             }
 
@@ -430,7 +430,7 @@ public class GUiManager : MonoBehaviour
         if (getTime < 3)
         {
             lookAudioDec.text = "观看视频";
-            lookAudioLookTimes.text = "剩余（" + getTime + "/3)";
+            lookAudioLookTimes.text = "剩余（" + (3 - getTime) + "/3)";
 
             
 

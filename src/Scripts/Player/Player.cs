@@ -167,7 +167,7 @@ public class Player {
             value = Mathf.Clamp(2 - bodySize, 0.4f, 1f) * value;
         }
 
-        if (isUsingGhostBooster) {
+        if (isUsingDoubleGrowBooster) {
             value *= 2;
         }
 

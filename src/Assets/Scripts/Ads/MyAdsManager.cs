@@ -144,12 +144,12 @@ public class MyAdsManager : MonoBehaviour
             isCanPlayVideo = false;
             StartCoroutine(ResetTimeGG(60));
         }
-        if (isAds_GG2)
+        else if (isAds_GG2)
         {
             isCanPlayVideo = false;
             StartCoroutine(ResetTimeGG(10));
         }
-        if (isAds_GG3)
+        else if (isAds_GG3)
         {
             isCanPlayVideo = false;
             StartCoroutine(ResetTimeGG(5));
@@ -176,6 +176,10 @@ public class MyAdsManager : MonoBehaviour
         //激励视频
         AndroidJavaObject jo = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
         string str = jo.Call<string>("showReward", adsTypeNum);
+        if (str != "true")
+        {
+            return;
+        }
 
 
         if (adsTypeNum == 1)

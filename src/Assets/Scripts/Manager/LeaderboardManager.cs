@@ -69,6 +69,13 @@ public class LeaderboardManager : MonoBehaviour
                     sb.AppendLine(playerList[i].username + " " + playerList[i].score);
                 }
             }
+            for (int i = 5; i < playerList.Count; i++)
+            {
+                if (playerList[i].isPlayer)
+                {
+                    playerRank = i + 1;
+                }
+            }
             leaderList.text = sb.ToString();
         }
     }

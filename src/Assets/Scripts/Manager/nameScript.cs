@@ -28,12 +28,12 @@ public class nameScript : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        Debug.Log("2020--------nameScript--"+nameText.text);
+        Debug.Log("2020--------nameScript--" + (nameText ? nameText.text : string.Empty));
         if (nameText)
         {
             nameText.text = getPlayerName() == playerDefaultName ? string.Empty : getPlayerName();
         }
-        Debug.Log("2020--------nameScript---2-" + nameText.text);
+        Debug.Log("2020--------nameScript---2-" + (nameText ? nameText.text : string.Empty));
     }
 
     public string getRandomName(bool isPlayer = false)
@@ -77,7 +77,7 @@ public class nameScript : MonoBehaviour
         {
             value = PlayerPrefs.GetString("playerName");
         }
-        Debug.Log("2020--------nameScript---2-" + nameText.text+ "-------"+value);
+        Debug.Log("2020--------nameScript---2-" + (nameText ? nameText.text : string.Empty) + "-------"+value);
         return value;
     }
 
