@@ -100,24 +100,24 @@ public class CollisionSystem : MonoBehaviour
 
             ColResult result = RayCastForPlayers(player.head.Position, player.direction, 4, player);
 
-            Player larpPlayer = GameManager.instance.GetPlayerWithID(result.playerID);
+            Player hitPlayer = GameManager.instance.GetPlayerWithID(result.playerID);
 
-            if (larpPlayer != null && !larpPlayer.isUsingGhostBooster)
+            if (hitPlayer != null && !hitPlayer.isUsingGhostBooster)
             {
 
 
                 Vector2 rayPos = player.head.Position + player.direction / 5f;
 
-                for (int k = 0; k < larpPlayer.bodyParts.Count; k++)
+                for (int k = 0; k < hitPlayer.bodyParts.Count; k++)
                 {
-                    GameObj other = larpPlayer.bodyParts[k];
+                    GameObj other = hitPlayer.bodyParts[k];
 
                     float x = rayPos.x - other.Position.x;
                     float y = rayPos.y - other.Position.y;
                     float d = (other.Scale + player.head.Scale) / 2;
                     if (player.head.Scale >= other.Scale && x * x + y * y < d * d)
                     {
-                        larpPlayer.Loose(k, player.IsPlayer());
+                        hitPlayer.Loose(k, player.IsPlayer());
                         break;
                     }
                 }
