@@ -86,16 +86,16 @@ public class GameObj
     public int partIndex;
     public bool isLive;
 
-    public void SetForwardAgle(Vector3 pos1, Vector3 pos2, bool isPlayer)
+    public void SetForwardAngle(Vector3 pos1, Vector3 pos2, bool isPlayer)
     {
-        Vector2 vector2 = (Vector2)(pos2 - pos1).normalized;
-        vector2 *= 50;
-        float to = Mathf.Atan2(vector2.normalized.y, vector2.normalized.x) * 57.29578f - 90f;
+        Vector2 direction = (pos2 - pos1).normalized;
+        direction *= 50;
+        float to = Mathf.Atan2(direction.normalized.y, direction.normalized.x) * Mathf.Rad2Deg - 90f;
         if (this.ForwardAngle != mod(to, 360f))
         {
-            float num = Mathf.DeltaAngle(this.ForwardAngle, to);
-            float num2 = Mathf.Min(Mathf.Abs(num), 750f * Time.deltaTime) * Mathf.Sign(num);
-            this.ForwardAngle += num2;
+            float delta = Mathf.DeltaAngle(this.ForwardAngle, to);
+            float turnSpeed = Mathf.Min(Mathf.Abs(delta), 750f * Time.deltaTime) * Mathf.Sign(delta);
+            this.ForwardAngle += turnSpeed;
             this.ForwardAngle = this.mod(this.ForwardAngle, 360f);
             this.Transform.localEulerAngles = new Vector3(0f, 0f, this._forwardAngle);
         }

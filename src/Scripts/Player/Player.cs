@@ -370,7 +370,7 @@ public class Player {
 
                     bodyParts[i].Position = tracePos.position;
 
-                    bodyParts[i].SetForwardAgle(oldPos, tracePos.position, IsPlayer());
+                    bodyParts[i].SetForwardAngle(oldPos, tracePos.position, IsPlayer());
 
                     if (tracePos.nextPoint == null) {
                         isForceSetedLoop = true;
@@ -390,7 +390,7 @@ public class Player {
 
                         bodyParts[i].Position = priorPosition + delta.normalized * tempDistance;
 
-                        bodyParts[i].SetForwardAgle(oldPos, priorPosition + delta.normalized * tempDistance, IsPlayer());
+                        bodyParts[i].SetForwardAngle(oldPos, priorPosition + delta.normalized * tempDistance, IsPlayer());
                     }
                 } else {
                     bodyParts[i].Position = priorPosition;
