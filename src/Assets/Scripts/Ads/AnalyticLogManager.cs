@@ -10,17 +10,17 @@ public class AnalyticLogManager : MonoBehaviour
 
     public static void ClassicSurviveTime(int surviveTime)
     {
-     GameAnalytics.NewDesignEvent("ClassicMode:SurviveTime", (float)surviveTime);
+     GameAnalytics.NewDesignEvent("ClassicMode:SurviveTime", surviveTime);
         
     }
 
     public static void ClassicScore(int score)
     {
-        GameAnalytics.NewDesignEvent("ClassicMode:Score", (float)score);
+        GameAnalytics.NewDesignEvent("ClassicMode:Score", score);
     }
     public static void ClassicKillCount(int killCount)
     {
-        GameAnalytics.NewDesignEvent("ClassicMode:KillCount", (float)killCount);
+        GameAnalytics.NewDesignEvent("ClassicMode:KillCount", killCount);
     }
     public static void ClassicModeStartCount()
     {
