@@ -104,7 +104,7 @@ public class GUiManager : MonoBehaviour
         Items.coinCountPlayerHas = Items.coinCountPlayerHas;
 
         InGameMenuPanel.SetActive(false);
-        Invoke("CloseLoadingPanel", 3f);
+        Invoke("ShowLoadingPanel", 3f);
 	}
 
 
@@ -160,14 +160,14 @@ public class GUiManager : MonoBehaviour
     /// Action -> method
     /// </summary>
     #region
-    void CloseLoadingPanel()
+    void ShowLoadingPanel()
     {
         healthHit.SetActive(false);
         loadingPanel.SetActive(true);
-        Invoke("CloseLoadingPanel1", 3f);
+        Invoke("CloseLoadingPanel", 3f);
     }
 
-    void CloseLoadingPanel1()
+    void CloseLoadingPanel()
     {
         loadingPanel.SetActive(false);
     }
