@@ -68,7 +68,7 @@ public class SkinGridItem : MonoBehaviour {
         {
             if (youtube.activeSelf == true)
             {
-                UnlockSocialMedia1(15, 0);
+                UnlockSocialMedia(15, 0);
                 buyBtn.SetActive(false);
                 useBtn.SetActive(true);
                 youtube.SetActive(false);
@@ -82,7 +82,7 @@ public class SkinGridItem : MonoBehaviour {
         {
             if (facebook.activeSelf == true)
             {
-                UnlockSocialMedia1(14, 0);
+                UnlockSocialMedia(14, 0);
                 buyBtn.SetActive(false);
                 useBtn.SetActive(true);
                 facebook.SetActive(false);
@@ -95,7 +95,7 @@ public class SkinGridItem : MonoBehaviour {
         {
             if (twitter.activeSelf == true)
             {
-                UnlockSocialMedia1(13, 0);
+                UnlockSocialMedia(13, 0);
                 buyBtn.SetActive(false);
                 useBtn.SetActive(true);
                 twitter.SetActive(false);
@@ -228,7 +228,7 @@ public class SkinGridItem : MonoBehaviour {
         AnalyticLogManager.UnlockPremiumSkin(skinId);
 
     }
-    private void UnlockSocialMedia1(int skinID, int type)
+    private void UnlockSocialMedia(int skinID, int type)
     {
         Items.unlockedPrimativeSkins += skinID + "_";
         SkinManager.instance.ChangeMySkin(skinID, type);
