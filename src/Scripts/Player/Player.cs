@@ -204,7 +204,7 @@ public class Player {
         bodySize = 1 + length / 800;
         int newBodyPartCount = (int)length / 10;
 
-        for (int i = eatenPartIndex; i < bodyParts.Count; i--, i++) {
+        for (int i = eatenPartIndex; i < bodyParts.Count;) {
             removeBodyPart(i);
         }
 
@@ -214,7 +214,7 @@ public class Player {
             	XpManager.instance.AddKill();
             }
 
-            for (int i = 0; i < bodyParts.Count; i--, i++) {
+            for (int i = 0; i < bodyParts.Count;) {
                 removeBodyPart(i);
             }
         } else if (eatenPartIndex > 5) {
@@ -253,7 +253,7 @@ public class Player {
         }
 
         if (isUsingDoubleGrowBooster) {
-            timeForDoubleGrowBooster -= Time.deltaTime; ;
+            timeForDoubleGrowBooster -= Time.deltaTime;
 
             if (timeForDoubleGrowBooster <= 0) {
                 isUsingDoubleGrowBooster = false;
@@ -269,7 +269,7 @@ public class Player {
 		}
 
 		if (isUsingGhostBooster) {
-			timeForGhostBooster -= Time.deltaTime; ;
+			timeForGhostBooster -= Time.deltaTime;
 
 			if (timeForGhostBooster <= 0) {
 				isUsingGhostBooster = false;
