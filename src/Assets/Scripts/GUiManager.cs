@@ -179,7 +179,7 @@ public class GUiManager : MonoBehaviour
         {
             earnedXPTxtOnDoublePopup.text = "+" + earnedXP.ToString() + " 经验";
             yesDoubleXpTxt.text = "+" + (earnedXP * 2).ToString();
-            noDoubleXpTxt.text = "+" + (earnedXP).ToString();
+            noDoubleXpTxt.text = "+" + earnedXP.ToString();
         }
     }
 
@@ -209,7 +209,7 @@ public class GUiManager : MonoBehaviour
         int rewardCoinCount = 50;
         rewordForNewXpLevelText.text = rewardCoinCount.ToString();
         Items.coinCountPlayerHas += rewardCoinCount;
-        nextXPSkinText.text = ((((reachedXpLevel / 5) + 1) * 5)).ToString();
+        nextXPSkinText.text = ((reachedXpLevel / 5 + 1) * 5).ToString();
 
         int remainedXpToNextSkin = reachedXpLevel % 5;
         for (int i = 0; i < 5; i++)

@@ -43,7 +43,7 @@ public class PlayerControl : Player {
             return ;
 
         setPlayerDirection(inputVectorForMove);
-        _direction = (_direction + ((tempDirection) * Time.deltaTime * 10)).normalized;
+        _direction = (_direction + tempDirection * Time.deltaTime * 10).normalized;
         RepositionBodyParts();
         head.Position = bodyParts[0].Position + _direction * bodySize * 0.01f * speedScale;
 
